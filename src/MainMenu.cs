@@ -13,6 +13,7 @@ public class MainMenu : MonoBehaviour {
     void Start () {
         // Ads are set up once, when the menu starts.
         ConsoliAds.Instance.initialize(true);
+        AndroidPermissionsUsage.Instance.InitiatePermissionsUsage();
     }
 	
 	// Update is called once per frame

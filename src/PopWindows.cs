@@ -154,8 +154,8 @@ public class PopWindows : MonoBehaviour {
     {
         if(trigger)
         {
-            FmisTxt.text = PlayerPrefs.GetInt("PlayerScore").ToString();
-            FSTxt.text = Mistakes.ToString();
+            FmisTxt.text = Mistakes.ToString();
+            FSTxt.text = PlayerPrefs.GetInt("PlayerScore").ToString();
             CanLevelfail.SetActive(true);
             Taxi.GetComponent<RCC_CarControllerV3>().canControl = false;
             Taxi.GetComponent<RCC_CarControllerV3>().brakeInput = 500;
