@@ -27,25 +27,29 @@ public class RTBManager  {
 			
 			if (requestedAdType == RequestedAdType.InterstitialAd) {				
 				tempScene.getRTBAdNetwork(sceneIndex, sceneID, requestedAdType, isFirstCall, userConsent);
-				tempScene.onGetRTBInterstitialSuccess+=(adType, index, NewScene, isFirstCallFromAPI) => {
-					CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
-					ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adType, index, NewScene, isFirstCallFromAPI);
-				};
+				// The scene is kept between calls, so the handlers are taken off before they are added again.
+				tempScene.onGetRTBInterstitialSuccess -= OnFetchCompletedWithNewScene;
+				tempScene.onGetRTBInterstitialSuccess += OnFetchCompletedWithNewScene;
+				tempScene.onGetRTBInterstitialFail -= ConsoliAds.Instance.UpdateSceneFaildForRTB;
 				tempScene.onGetRTBInterstitialFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
 
 			} else {
 				
 				// Any ad type other than InterstitialAd is handled as rewarded video.
 				tempScene.getRTBAdNetwork(sceneIndex, sceneID, requestedAdType, isFirstCall, userConsent);
-				tempScene.onGetRTBRewardedVideoSuccess+=(adType, index, NewScene, isFirstCallFromAPI) => {
-					CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
-					ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adType, index, NewScene, isFirstCallFromAPI);
-				};
+				tempScene.onGetRTBRewardedVideoSuccess -= OnFetchCompletedWithNewScene;
+				tempScene.onGetRTBRewardedVideoSuccess += OnFetchCompletedWithNewScene;
+				tempScene.onGetRTBRewardedVideoFail -= ConsoliAds.Instance.UpdateSceneFaildForRTB;
 				tempScene.onGetRTBRewardedVideoFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
 
 			}
 			break;
 		}
+	}
+
+	void OnFetchCompletedWithNewScene(RequestedAdType adType, int index, RTBScene NewScene, bool isFirstCallFromAPI){
+		CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
+		ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adType, index, NewScene, isFirstCallFromAPI);
 	}
 
 }

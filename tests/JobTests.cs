@@ -226,6 +226,6 @@ public class JobTests : IDisposable
 		manager.LoadAdNetworkFromAPI(1, 7, adType, false, true);
 		Assert.Single(RTBScene.pending);
 		RTBScene.OnAdServerAnswer(true);
-		Assert.True(Logged("ConsoliAds replaceAndLoadRTBAdNetworkInSceneList " + adType + " 1") > 0);
+		Assert.Equal(1, Logged("ConsoliAds replaceAndLoadRTBAdNetworkInSceneList " + adType + " 1"));
 	}
 }
