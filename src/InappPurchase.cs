@@ -26,7 +26,7 @@ public class InappPurchase : MonoBehaviour {
 	public void ActiveCar(int index)
 	{	
         Destroy(Player);     
-		Player = Instantiate (Players [index], CarPosition.position, CarPosition.rotation) as GameObject;
+		Player = Instantiate (Players [index], CarPosition.position, CarPosition.rotation);
 
         ShowCarInfo ();
 		// Unlock flags are keyed by the prefab name. 1 means owned, and any other value shows Buy.
