@@ -46,11 +46,11 @@ public class PopWindows : MonoBehaviour {
 
         Taxi = Players[SelectedTaxiIndex];
 
-        StartCoroutine(FbAddCall());
+        StartCoroutine(FbAdCall());
         StartCoroutine(AppLoveAdCall());
     }
 
-    IEnumerator FbAddCall()
+    IEnumerator FbAdCall()
     {
         // Counts scaled time from Start, so it still fires while the pause window is open.
         yield return new WaitForSeconds(80);
@@ -116,11 +116,11 @@ public class PopWindows : MonoBehaviour {
     {
         myTimer -= Time.deltaTime;
         //convert minute & seconds
-        int minuts = Mathf.FloorToInt(myTimer / 60F);
+        int minutes = Mathf.FloorToInt(myTimer / 60F);
         // 150 s shows "2:30", and 89.7 s shows "1:29".
-        int seconds = Mathf.FloorToInt(myTimer - (60 * minuts));
+        int seconds = Mathf.FloorToInt(myTimer - (60 * minutes));
         //create the format for the timer
-        string niceTimer = string.Format("{0:0}:{1:00}", minuts, seconds);
+        string niceTimer = string.Format("{0:0}:{1:00}", minutes, seconds);
         TimerText.text = niceTimer;
     }
 
